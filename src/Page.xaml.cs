@@ -18,7 +18,7 @@ namespace TestApp2
         private Instructions instructions = new Instructions();
         private GameEnviroment gameEnviroment = new GameEnviroment();
         private Statistics statistics = new Statistics();
-        private highscores.highscoresDisplay highscores = new highscores.highscoresDisplay();
+        private highscoresDisplay highscores = new highscoresDisplay();
 
         //Fps related variables
         private int _fps;
