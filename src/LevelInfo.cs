@@ -49,7 +49,7 @@ namespace TestApp2
                 //The closer they get to a blown up bombs to bombs taken out ratio of 25, the harder was the level.
                 int bombValue = 0;
                 if (bombsBlown != 0)
-                    bombValue = (int)System.Math.Floor((double)(100 / bombs * bombsBlown));
+                    bombValue = (int)System.Math.Floor(100.0 / bombs * bombsBlown);
 
                 if (bombValue < 20)
                     value += ((25) * (100 - (5 * bombValue)) / 100);
@@ -60,7 +60,7 @@ namespace TestApp2
             //Check how many sweets were active divided by the number of times new sweets were collected.
             int sweetsCollectValue = 0;
             if (sweets_collected != 0 || collections != 0)
-                sweetsCollectValue = (int)System.Math.Round((double)((sweets_collected / collections)));
+                sweetsCollectValue = (int)System.Math.Round((double)sweets_collected / collections);
 
             int sweetsCollectCheckValue = 0;
             if (sweetsCollectValue <= 3)
@@ -78,7 +78,7 @@ namespace TestApp2
             {
                 perLevel = (100 - (2 * sweetsInactive));
             }
-            else if (sweetsInactive > 50 && sweetsInactive < 100)
+            else if (sweetsInactive >= 50 && sweetsInactive < 100)
             {
                 perLevel = -(2 * (sweetsInactive - 50));
             }

@@ -123,7 +123,7 @@ namespace TestApp2
         public void update()
         {
             //Hide/show the bomb image
-            if (sweet_type >= 1 && sweet_type <= 4)
+            if (sweet_type >= 0 && sweet_type <= 4)
             {
                 if (isBomb)
                 {
