@@ -4,7 +4,7 @@
 # (http_proxy), then runs the example host, which reads commands from standard input until it ends.
 set -euo pipefail
 cd "$(dirname "$0")/.."
-dotnet build TestApp2.slnx -nologo -v q >&2
+dotnet build TestApp2.slnx -nologo -v q -clp:ErrorsOnly >&2
 log=$(mktemp)
 dotnet stubs/HighscoreServer/bin/Debug/net10.0/HighscoreServer.dll > "$log" &
 server=$!

@@ -26,7 +26,8 @@ namespace TestApp2.Tests
 
             player.Click(Player.PlaceGroup(game.jar, 4, 4, 4));
             player.Click(Player.GameInstructionsButton);
-            Assert.NotNull(player.Shown<Instructions>());
+            player.Frames(100);
+            Assert.Contains("Image sheet1 at 0,0 800x600: content/instructions/sheet1.png", player.Screen);
             player.Click(Player.InstructionsExit);
             player.Frames(1);
             Assert.Same(game, player.Shown<GameEnviroment>());
@@ -44,8 +45,7 @@ namespace TestApp2.Tests
         {
             var player = new Player();
             GameEnviroment game = player.StartGame(Player.LevelButton);
-            player.Frames(200);
-            player.Click(Player.PlaceGroup(game.jar, 0, 0, 0));
+            player.Click(Player.PlaceGroup(game.jar, 4, 4, 4));
             string rising = player.Screen.Split('\n').Single(line => line.Contains("TextBlock scoreText"));
             Assert.Contains("\"1\"", rising);
             player.Frames(30);
@@ -101,7 +101,7 @@ namespace TestApp2.Tests
             game.jar.sweetsCollected = 47;
             player.Frames(1);
             Assert.Equal(1, game.curLevel);
-            player.Click(Player.PlaceGroup(game.jar, 1, 1, 1));
+            player.Click(Player.PlaceGroup(game.jar, 4, 4, 4));
             Assert.Equal(2, game.curLevel);
 
             int[] levelsFrom = { 0, 50, 150, 300, 450, 550, 800, 1100, 1450, 2000 };

@@ -44,8 +44,8 @@ namespace TestApp2.Tests
 
             player = new Player();
             GameEnviroment game = player.StartGame(Player.AdaptiveButton);
-            player.Click(Player.PlaceGroup(game.jar, 3, 3, 3));
-            player.Click(Player.PlaceGroup(game.jar, 3, 3, 3));
+            player.Click(Player.PlaceGroup(game.jar, 4, 4, 4));
+            player.Click(Player.PlaceGroup(game.jar, 4, 4, 4));
             game.jar.timeleft = 1;
             Assert.True(player.FramesUntil(() => player.Screen.Contains("gameOver.png"), 200));
             Submit(player, "adaptivehero");

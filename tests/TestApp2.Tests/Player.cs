@@ -21,7 +21,7 @@ namespace TestApp2.Tests
         public static readonly Point LevelButton = new Point(400, 230), AdaptiveButton = new Point(400, 310),
             HighscoresButton = new Point(400, 390), InstructionsButton = new Point(400, 470),
             PauseButton = new Point(50, 60), ExitButton = new Point(140, 60), GameInstructionsButton = new Point(750, 530),
-            Forward = new Point(740, 540), Backward = new Point(60, 540), InstructionsExit = new Point(740, 60),
+            Forward = new Point(640, 540), Backward = new Point(60, 540), InstructionsExit = new Point(740, 60),
             NameBox = new Point(500, 395), Submit = new Point(500, 440);
 
         public static string HighscoreServer;
@@ -94,7 +94,8 @@ namespace TestApp2.Tests
             return Shown<GameEnviroment>();
         }
 
-        // Three sweets of a colour that touch at the bottom of the jar; answers the plug-in point of the middle one.
+        // Three sweets that touch at the bottom of the jar; answers the plug-in point of the middle one. Colour 4
+        // drops from level 2 on, so at level 1 no other sweet joins the group.
         public static Point PlaceGroup(Jar jar, int left, int middle, int right)
         {
             List<Sweet> bottom = jar.sweets[jar.sweets.Count - 1];
@@ -110,7 +111,7 @@ namespace TestApp2.Tests
         public GameEnviroment PlayToGameOver(Point button)
         {
             GameEnviroment game = StartGame(button);
-            Click(PlaceGroup(game.jar, 2, 2, 2));
+            Click(PlaceGroup(game.jar, 4, 4, 4));
             Assert.True(FramesUntil(() => Screen.Contains("gameOver.png"), 20000));
             return game;
         }
