@@ -40,10 +40,6 @@ namespace System.Windows.Controls
             this.owner = owner;
         }
 
-        public int Count => items.Count;
-
-        public UIElement this[int index] => items[index];
-
         public void Add(UIElement element)
         {
             items.Add(element);
@@ -77,8 +73,8 @@ namespace System.Windows.Controls
 
     public class Canvas : Panel
     {
-        public static readonly DependencyProperty LeftProperty = new DependencyProperty(typeof(Canvas), "Left", 0.0);
-        public static readonly DependencyProperty TopProperty = new DependencyProperty(typeof(Canvas), "Top", 0.0);
+        public static readonly DependencyProperty LeftProperty = new DependencyProperty(0.0);
+        public static readonly DependencyProperty TopProperty = new DependencyProperty(0.0);
     }
 
     public sealed class Image : FrameworkElement

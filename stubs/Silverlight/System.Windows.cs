@@ -28,15 +28,11 @@ namespace System.Windows
 
     public class DependencyProperty
     {
-        internal DependencyProperty(Type ownerType, string name, object defaultValue)
+        internal DependencyProperty(object defaultValue)
         {
-            OwnerType = ownerType;
-            Name = name;
             DefaultValue = defaultValue;
         }
 
-        internal Type OwnerType { get; }
-        internal string Name { get; }
         internal object DefaultValue { get; }
     }
 
@@ -107,12 +103,7 @@ namespace System.Windows
 
         public object FindName(string name)
         {
-            for (UIElement e = this; e != null; e = e.Parent)
-            {
-                if (e is FrameworkElement fe && fe.NameScope != null && fe.NameScope.TryGetValue(name, out object found))
-                    return found;
-            }
-            return null;
+            return NameScope != null && NameScope.TryGetValue(name, out object found) ? found : null;
         }
     }
 
