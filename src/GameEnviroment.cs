@@ -50,6 +50,8 @@ namespace TestApp2
         {
             toReturn = 0;
             paused = false;
+            this.pauseButton.Source = new BitmapImage(new Uri("content/buttons/pauseOff.png", UriKind.Relative));
+            lastupdated = 0;
             jar.reset_jar();
             scoreboard.reset();
             curLevel = 1;

@@ -63,8 +63,11 @@ namespace SilverlightHost
             Bubble(HitTest(), e => e.OnMouseLeftButtonUp(args));
         }
 
+        // Backspace takes the last character off the focused text box.
         public void KeyDown(Key key)
         {
+            if (key == Key.Back && KeyTarget is TextBox box && box.Text.Length > 0)
+                box.Text = box.Text.Substring(0, box.Text.Length - 1);
             var args = new KeyEventArgs(key);
             Bubble(KeyTarget, e => e.OnKeyDown(args));
         }

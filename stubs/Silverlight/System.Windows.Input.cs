@@ -4,6 +4,7 @@ namespace System.Windows.Input
 {
     public enum Key
     {
+        Back,
         Escape,
         Space
     }

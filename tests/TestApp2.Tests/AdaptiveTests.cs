@@ -7,7 +7,7 @@ namespace TestApp2.Tests
     public class AdaptiveTests
     {
         [Fact]
-        public void The_adaptive_game_counts_down_15_minutes_judges_its_level_every_30_seconds_and_ends_with_the_time()
+        public void The_adaptive_game_counts_down_15_minutes_judges_its_level_every_30_seconds_of_its_own_and_ends_with_the_time()
         {
             var player = new Player();
             GameEnviroment game = player.StartGame(Player.AdaptiveButton);
@@ -25,6 +25,11 @@ namespace TestApp2.Tests
             Assert.Contains(game.jar.sweets[0], sweet => sweet.sweet_type == -1);
             player.Press(Key.Space);
             Assert.NotNull(player.Shown<Statistics>());
+
+            player.Press(Key.Escape);
+            Assert.Same(game, player.StartGame(Player.AdaptiveButton));
+            player.Frames(1790);
+            Assert.Equal(1, game.curLevel);
         }
 
         private static int[] TimeDigits(long timeleft)

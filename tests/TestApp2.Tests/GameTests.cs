@@ -7,7 +7,7 @@ namespace TestApp2.Tests
     public class GameTests
     {
         [Fact]
-        public void Pause_stops_the_game_the_instructions_return_to_it_paused_and_exit_goes_to_the_menu()
+        public void Pause_stops_the_game_the_instructions_return_to_it_paused_and_exit_goes_to_the_menu_from_where_a_new_game_runs()
         {
             var player = new Player();
             GameEnviroment game = player.StartGame(Player.LevelButton);
@@ -38,6 +38,11 @@ namespace TestApp2.Tests
             player.Click(Player.ExitButton);
             player.Frames(1);
             Assert.NotNull(player.Shown<StartMenu>());
+
+            Assert.Same(game, player.StartGame(Player.LevelButton));
+            player.Frames(300);
+            Assert.NotEqual(0, game.jar.timeElapsed);
+            Assert.Contains("pauseOff.png", player.Screen);
         }
 
         [Fact]
@@ -74,23 +79,6 @@ namespace TestApp2.Tests
 
             player.Press(Key.Escape);
             Assert.NotNull(player.Shown<StartMenu>());
-        }
-
-        [Fact]
-        public void A_name_that_is_not_1_to_20_letters_or_digits_shows_the_error_text_and_is_not_sent()
-        {
-            var player = new Player();
-            player.PlayToGameOver(Player.LevelButton);
-            player.Press(Key.Space);
-
-            player.Click(Player.Submit);
-            Assert.Contains("TextBlock errorText", player.Screen);
-            player.Click(Player.NameBox);
-            player.Plugin.Type("ann!");
-            player.Click(Player.Submit);
-            Assert.Contains("TextBlock errorText", player.Screen);
-            Assert.Contains("TextBox textboxName at 450,380 200x30: \"ann!\"", player.Screen);
-            Assert.DoesNotContain("Sending", player.Screen);
         }
 
         [Fact]

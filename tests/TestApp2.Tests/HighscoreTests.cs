@@ -58,6 +58,27 @@ namespace TestApp2.Tests
         }
 
         [Fact]
+        public void A_name_that_is_not_1_to_20_letters_or_digits_shows_the_error_text_is_not_sent_and_is_corrected_with_Backspace()
+        {
+            var player = new Player();
+            player.PlayToGameOver(Player.LevelButton);
+            player.Press(Key.Space);
+
+            player.Click(Player.Submit);
+            Assert.Contains("TextBlock errorText", player.Screen);
+            player.Click(Player.NameBox);
+            player.Plugin.Type("ann!");
+            player.Click(Player.Submit);
+            Assert.Contains("TextBlock errorText", player.Screen);
+            Assert.Contains("TextBox textboxName at 450,380 200x30: \"ann!\"", player.Screen);
+            Assert.DoesNotContain("Sending", player.Screen);
+
+            player.Press(Key.Back);
+            Submit(player, "");
+            Assert.Contains(("ann", "1"), Shown(OpenHighscores(player), "level"));
+        }
+
+        [Fact]
         public void The_highscores_show_each_games_names_and_scores_best_first()
         {
             using (var client = new HttpClient())
