@@ -186,6 +186,7 @@ namespace TestApp2
                 {
                     GameEnviromentCanvas.Children.Remove(jar.bombBlind[i]);
                     jar.bombBlind.Remove(jar.bombBlind[i]);
+                    i--;
                 }
             }
         }

@@ -404,6 +404,7 @@ namespace TestApp2
                 {
                     this.JarCanvas.Children.Remove(scoreText[i]);
                     scoreText.Remove(scoreText[i]);
+                    i--;
                 }
             }
 
