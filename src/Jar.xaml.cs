@@ -272,20 +272,20 @@ namespace TestApp2
 
                             cursweetdropdelay = 0;
 
-                            bool yes = true;
+                            bool topRowFull = true;
                             int nSweetPos = 0;
 
                             for (int col = 0; col < trueCols; col++)
                             {
                                 if (sweets[0][col_array[col]].sweet_type == -1)
                                 {
-                                    yes = false;
+                                    topRowFull = false;
                                     nSweetPos = col_array[col];
                                     col = trueCols;
                                 }
                             }
 
-                            if (!yes)
+                            if (!topRowFull)
                             {
                                 int randMax = 4;
                                 if (curLevel >= 2)
@@ -321,20 +321,20 @@ namespace TestApp2
                                     }
                                 }
 
-                                int minbomb = 10;
-                                int maxbomb = 20;
+                                int metalTime = 10;
+                                int bombTime = 20;
                                 if (curLevel >= 7 && curLevel <= 8)
                                 {
-                                    minbomb = 15;
-                                    maxbomb = 15;
+                                    metalTime = 15;
+                                    bombTime = 15;
                                 }
                                 else if (curLevel >= 9)
                                 {
-                                    minbomb = 20;
-                                    maxbomb = 10;
+                                    metalTime = 20;
+                                    bombTime = 10;
                                 }
 
-                                if (add_single_sweet(randSweeetType, nSweetPos, bomb, maxbomb, minbomb))
+                                if (add_single_sweet(randSweeetType, nSweetPos, bomb, bombTime, metalTime))
                                 {
                                     actualdrop = false;
                                     if (randSweeetType == 5)
@@ -958,7 +958,7 @@ namespace TestApp2
 
         public int collect_level_info()
         {
-            int[] temp = new int[5];
+            int[] typeCounts = new int[5];
             int largest = 0;
 
             for (int i = 0; i < sweets.Count(); i++)
@@ -967,30 +967,30 @@ namespace TestApp2
                 {
                     if (sweets[i][j].sweet_type != -1 && sweets[i][j].sweet_type <= 4)
                     {
-                        temp[sweets[i][j].sweet_type] += 1;
+                        typeCounts[sweets[i][j].sweet_type] += 1;
                     }
                 }
             }
 
             for (int i = 0; i < 5; i++)
             {
-                if (temp[i] > temp[largest])
+                if (typeCounts[i] > typeCounts[largest])
                 {
                     largest = i;
                 }
             }
 
-            int ret = 0;
+            int sweetsInactive = 0;
 
             for (int i = 0; i < 5; i++)
             {
                 if (i != largest)
                 {
-                    ret += temp[i];
+                    sweetsInactive += typeCounts[i];
                 }
             }
 
-            return ret;
+            return sweetsInactive;
         }
     }
 }
