@@ -160,7 +160,7 @@ namespace TestApp2
                                 {
                                     BombBlind tempBlind = new BombBlind(500, new Point((float)(jar.startPoint.X + jar.sweets[i][j].startPoint.X + jar.sweets[i][j].widthDiff + jar.sweets[i][j].sideSize / 2), (float)(jar.startPoint.Y + jar.sweets[i][j].startPoint.Y + jar.sweets[i][j].heightDiff)), jar.sweets[i][j].sideSize);
                                     jar.bombBlind.Add(tempBlind);
-                                    GameEnviromentCanvas.Children.Add(jar.bombBlind[jar.bombBlind.Count() - 1]);
+                                    GameEnviromentCanvas.Children.Add(tempBlind);
                                     jar.sweets[i][j].reset_sweet();
                                     jar.totalBombsExploded++;
                                     jar.curLevelInfo.bombsBlown++;

@@ -87,10 +87,6 @@ namespace TestApp2.highscores
         //Once the data sending is complete.
         private void dataCompleted(object sender, UploadStringCompletedEventArgs e)
         {
-            if (e.Error == null)
-            {
-                string result = e.Result;
-            }
             sending = false;
         }
     }
