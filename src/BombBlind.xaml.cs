@@ -37,8 +37,8 @@ namespace TestApp2
 
             bombBlindImage.Width = curBombBlindSize;
             bombBlindImage.Height = curBombBlindSize;
-            this.SetValue(Canvas.LeftProperty, (double)(bombOrigin.X - curBombBlindSize / 2));
-            this.SetValue(Canvas.TopProperty, (double)(bombOrigin.Y - curBombBlindSize / 2));
+            this.SetValue(Canvas.LeftProperty, bombOrigin.X - curBombBlindSize / 2);
+            this.SetValue(Canvas.TopProperty, bombOrigin.Y - curBombBlindSize / 2);
 
             bombTextImage.SetValue(Canvas.LeftProperty, (double)(curBombBlindSize / 2 - 103));
             bombTextImage.SetValue(Canvas.TopProperty, (double)(curBombBlindSize / 2));

@@ -480,36 +480,36 @@ namespace TestApp2
                             }
                             else if (sweets[i][j].sweet_loctaion.Y < 0 && sweets[i][j].sweet_loctaion.X != 0)
                             {
-                                if (sweets[i][j].sweet_loctaion.Y + (int)((sweetspeed) / 4) >= 0)
+                                if (sweets[i][j].sweet_loctaion.Y + sweetspeed / 4 >= 0)
                                 {
                                     sweets[i][j].sweet_loctaion.Y = 0;
                                 }
                                 else
                                 {
-                                    sweets[i][j].sweet_loctaion.Y += (int)((sweetspeed) / 4);
+                                    sweets[i][j].sweet_loctaion.Y += sweetspeed / 4;
                                 }
 
                                 if (sweets[i][j].sweet_loctaion.X > 0)
                                 {
-                                    if (sweets[i][j].sweet_loctaion.X - (int)(((sweetspeed)) / 4) * 3 <= 0)
+                                    if (sweets[i][j].sweet_loctaion.X - sweetspeed / 4 * 3 <= 0)
                                     {
                                         sweets[i][j].sweet_loctaion.X = 0;
                                     }
                                     else
                                     {
-                                        sweets[i][j].sweet_loctaion.X -= (int)(((sweetspeed)) / 4) * 3;
+                                        sweets[i][j].sweet_loctaion.X -= sweetspeed / 4 * 3;
 
                                     }
                                 }
                                 else if (sweets[i][j].sweet_loctaion.X < 0)
                                 {
-                                    if (sweets[i][j].sweet_loctaion.X + (int)(((sweetspeed)) / 4) * 3 >= 0)
+                                    if (sweets[i][j].sweet_loctaion.X + sweetspeed / 4 * 3 >= 0)
                                     {
                                         sweets[i][j].sweet_loctaion.X = 0;
                                     }
                                     else
                                     {
-                                        sweets[i][j].sweet_loctaion.X += (int)(((sweetspeed)) / 4) * 3;
+                                        sweets[i][j].sweet_loctaion.X += sweetspeed / 4 * 3;
                                     }
                                 }
                             }
@@ -942,7 +942,7 @@ namespace TestApp2
                                             ScoreText s = new ScoreText(points, 1, 0.003, mp);
 
                                             scoreText.Add(s);
-                                            this.JarCanvas.Children.Add(scoreText[scoreText.Count() - 1]);
+                                            this.JarCanvas.Children.Add(s);
 
                                             curLevelInfo.collections += 1;
                                             curLevelInfo.sweets_collected += num_grouped;

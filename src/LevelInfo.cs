@@ -66,7 +66,7 @@ namespace TestApp2
             if (sweetsCollectValue <= 3)
                 sweetsCollectCheckValue = -40;
             else if (sweetsCollectValue >= 5 && sweetsCollectValue < 10)
-                sweetsCollectCheckValue = (int)System.Math.Round((double)(16 * (sweetsCollectValue - 4)));
+                sweetsCollectCheckValue = 16 * (sweetsCollectValue - 4);
             else if (sweetsCollectValue >= 10)
                 sweetsCollectCheckValue = 100;
 

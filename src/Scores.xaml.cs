@@ -172,7 +172,7 @@ namespace TestApp2
                 else
                 {
                     levelCards[0].update(0, new Point(649, 32 - levelOffsetY), new Point(61, 75));
-                    levelCards[1].update(((short)level), new Point(710, 32 - levelOffsetY), new Point(61, 75));
+                    levelCards[1].update(level, new Point(710, 32 - levelOffsetY), new Point(61, 75));
                 }
                 levelCards[0].Opacity = 1;
                 levelCards[1].Opacity = 1;

@@ -53,7 +53,7 @@ namespace TestApp2
             //The span variable measures the side of the triangle and refers to the chords of the full hexagon, 
             //note there are 12 of these in total forming the 6 segments of the hexagon.
             //Span is calculated by the number of degrees each span covers 2π/12.
-            double span = 0.5235987755982988;
+            double span = 2 * System.Math.PI / 12;
 
             //Half the span is used to calculate the difference in x axis on each triangle side, so the three point hexagon paths can be generated.
             //Note there are 12 triangles in a hexagon, if we half the width/height difference for each is is calculated for, we can use 
@@ -155,35 +155,32 @@ namespace TestApp2
             }
 
 
-            sweetImage.SetValue(Canvas.LeftProperty, (double)sweet_loctaion.X);
-            sweetImage.SetValue(Canvas.TopProperty, (double)sweet_loctaion.Y);
+            sweetImage.SetValue(Canvas.LeftProperty, sweet_loctaion.X);
+            sweetImage.SetValue(Canvas.TopProperty, sweet_loctaion.Y);
             
-            bombImage.SetValue(Canvas.LeftProperty, (double)sweet_loctaion.X);
-            bombImage.SetValue(Canvas.TopProperty, (double)sweet_loctaion.Y);
-
-            bombImage.SetValue(Canvas.LeftProperty, (double)sweet_loctaion.X);
-            bombImage.SetValue(Canvas.TopProperty, (double)sweet_loctaion.Y);
+            bombImage.SetValue(Canvas.LeftProperty, sweet_loctaion.X);
+            bombImage.SetValue(Canvas.TopProperty, sweet_loctaion.Y);
 
             if (bombtimeleft >= 10)
             {
-                bombTimeImage.SetValue(Canvas.LeftProperty, (double)sweet_loctaion.X + 15);
-                bombTimeImage.SetValue(Canvas.TopProperty, (double)sweet_loctaion.Y + 12);
+                bombTimeImage.SetValue(Canvas.LeftProperty, sweet_loctaion.X + 15);
+                bombTimeImage.SetValue(Canvas.TopProperty, sweet_loctaion.Y + 12);
             }
             else
             {
-                bombTimeImage.SetValue(Canvas.LeftProperty, (double)sweet_loctaion.X + 20);
-                bombTimeImage.SetValue(Canvas.TopProperty, (double)sweet_loctaion.Y + 12);
+                bombTimeImage.SetValue(Canvas.LeftProperty, sweet_loctaion.X + 20);
+                bombTimeImage.SetValue(Canvas.TopProperty, sweet_loctaion.Y + 12);
             }
 
             if (metaltimeleft >= 10)
             {
-                metalTextImage.SetValue(Canvas.LeftProperty, (double)sweet_loctaion.X + 7);
-                metalTextImage.SetValue(Canvas.TopProperty, (double)sweet_loctaion.Y + 4);
+                metalTextImage.SetValue(Canvas.LeftProperty, sweet_loctaion.X + 7);
+                metalTextImage.SetValue(Canvas.TopProperty, sweet_loctaion.Y + 4);
             }
             else
             {
-                metalTextImage.SetValue(Canvas.LeftProperty, (double)sweet_loctaion.X + 15);
-                metalTextImage.SetValue(Canvas.TopProperty, (double)sweet_loctaion.Y + 4);
+                metalTextImage.SetValue(Canvas.LeftProperty, sweet_loctaion.X + 15);
+                metalTextImage.SetValue(Canvas.TopProperty, sweet_loctaion.Y + 4);
             }
         }
 
